@@ -1,0 +1,42 @@
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using System.Numerics;
+using PDE;
+
+namespace Testowanie_3p
+{
+    [TestClass]
+    public class UnitTest1
+    {
+        /// <summary>
+        /// Tolerance is needed because 2/3, 1/6 and 1/3 have no exact double representation.
+        /// </summary>
+        const double epsilon = 1e-5;
+
+        [TestMethod]
+        public void TestMetody3p() {
+            Complex[] a, b, c, d, e;
+            int wynik;
+
+            a= new Complex[] { 2, 3, 0 };
+            b= new Complex[] { 1, 2, 2 };
+            c= new Complex[] { 0, 1, 2 };
+            d = new Complex[] { 1, 2, 1 };
+            // The solver writes the unknowns into e, so it must be allocated beforehand with one
+            // slot per equation.
+            e = new Complex[d.Length];
+            wynik = UkladTrojprzekatniowy.rozw3p(3, a, b, c, d, e);
+
+            Assert.AreEqual(0, wynik);
+
+            Assert.AreEqual(2.0/3, e[0].Real, epsilon);
+            Assert.AreEqual(1.0/6, e[1].Real, epsilon);
+            Assert.AreEqual(1.0/3, e[2].Real, epsilon); 
+            // All coefficients are real, so every imaginary part must come out as zero.
+            Assert.AreEqual(0, e[0].Imaginary, epsilon);
+            Assert.AreEqual(0, e[1].Imaginary, epsilon);
+            Assert.AreEqual(0, e[2].Imaginary, epsilon);
+
+        }
+
+    }
+}
