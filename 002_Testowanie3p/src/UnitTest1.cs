@@ -1,4 +1,5 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using System;
 using System.Numerics;
 using PDE;
 
@@ -36,6 +37,27 @@ namespace Testowanie_3p
             Assert.AreEqual(0, e[1].Imaginary, epsilon);
             Assert.AreEqual(0, e[2].Imaginary, epsilon);
 
+        }
+
+        [TestMethod]
+        public void TestBlednychDanych3p() {
+            Complex[] a, b, c, d, e;
+
+            // A zero right-hand side only warns and returns 1.
+            a = new Complex[] { 2, 3, 0 };
+            b = new Complex[] { 1, 2, 2 };
+            c = new Complex[] { 0, 1, 2 };
+            d = new Complex[3];
+            e = new Complex[3];
+            Assert.AreEqual(1, UkladTrojprzekatniowy.rozw3p(3, a, b, c, d, e));
+
+            // The pivot at k = 1 is A[1]*(-C[2]/B[2]) + B[1] = 0.
+            a = new Complex[] { 1, 1, 0 };
+            b = new Complex[] { 1, 1, 1 };
+            c = new Complex[] { 0, 1, 1 };
+            d = new Complex[] { 1, 2, 1 };
+            Exception wyjatek = Assert.ThrowsExactly<Exception>(() => UkladTrojprzekatniowy.rozw3p(3, a, b, c, d, e));
+            Assert.AreEqual("Uklad sprzeczny", wyjatek.Message);
         }
 
     }
