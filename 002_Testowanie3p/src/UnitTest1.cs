@@ -1,5 +1,8 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
 using System.Numerics;
 using PDE;
 
@@ -58,6 +61,46 @@ namespace Testowanie_3p
             d = new Complex[] { 1, 2, 1 };
             Exception wyjatek = Assert.ThrowsExactly<Exception>(() => UkladTrojprzekatniowy.rozw3p(3, a, b, c, d, e));
             Assert.AreEqual("Uklad sprzeczny", wyjatek.Message);
+        }
+
+        static double[] kolumny(string linia) {
+            return Array.ConvertAll(linia.Split('\t'), s => double.Parse(s, CultureInfo.InvariantCulture));
+        }
+
+        [TestMethod]
+        public void TestProgramu() {
+            string katalog = Directory.CreateTempSubdirectory().FullName;
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "PDE_Int.dll")) {
+                WorkingDirectory = katalog, RedirectStandardOutput = true };
+            using Process proces = Process.Start(start)!;
+            string[] linie = proces.StandardOutput.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            proces.WaitForExit();
+
+            Assert.AreEqual(0, proces.ExitCode);
+            Assert.AreEqual(10000, linie.Length);
+            double[] pierwsza = kolumny(linie[0]);
+            Assert.AreEqual(0, pierwsza[0]);
+            Assert.AreEqual(0, pierwsza[1]);
+            Assert.AreEqual(1, pierwsza[2], 1e-6);
+            Assert.AreEqual(1, kolumny(linie[9999])[2], 1e-6);
+            // <x> follows -5*cos(sqrt(2)*t); t = 2.221 is close to pi/sqrt(2).
+            Assert.AreEqual(-5, pierwsza[3], 1e-3);
+            Assert.AreEqual(5, kolumny(linie[2221])[3], 0.05);
+
+            foreach (string plik in new[] { "Psi0.dat", "Psi9000.dat" }) {
+                string[] wiersze = File.ReadAllLines(Path.Combine(katalog, plik));
+                Assert.AreEqual(1001, wiersze.Length);
+                double suma = 0.0;
+                foreach (string wiersz in wiersze) {
+                    double[] w = kolumny(wiersz);
+                    Assert.AreEqual(4, w.Length);
+                    suma += w[3] * 0.02;
+                }
+                Assert.AreEqual(-10, kolumny(wiersze[0])[0], 1e-9);
+                Assert.AreEqual(10, kolumny(wiersze[1000])[0], 1e-9);
+                Assert.AreEqual(1, suma, 1e-6);
+            }
+            Directory.Delete(katalog, true);
         }
 
     }

@@ -132,6 +132,8 @@ namespace PDE_Int {
             normx *= dx;
 
             Console.WriteLine(i + "\t" + t(i).ToString(formatProvider) + "\t" + norm2.ToString(formatProvider) + "\t" + normx.ToString(formatProvider));
+            if (i % 1000 == 0)
+             zapiszPsi(wf, i);
             }
         }
 
