@@ -103,9 +103,9 @@ namespace PDE_Int {
                          ff[k] += wf[k-1]*S2/dx;
                     }
 
-                    // Index 1000 is Nx-1; together with cc[0] this zeroes the couplings outside
-                    // the grid, so psi is held at zero beyond both edges.
-                    aa[1000] = 0;
+                    // Together with cc[0] this zeroes the couplings outside the grid, so psi is
+                    // held at zero beyond both edges.
+                    aa[Nx-1] = 0;
                     cc[0] = 0;
 
                     try {
