@@ -25,7 +25,7 @@ namespace PDE_Int {
         const double h = 1.0;
         const double m = 1.0;
 
-        static readonly Complex S2 = -0.5 / (Complex.ImaginaryOne*1.0);
+        static readonly Complex S2 = -0.5 / (Complex.ImaginaryOne*h);
 
         static double x(int i){
             return xmin + i*dx;
@@ -47,7 +47,7 @@ namespace PDE_Int {
         }
 
         static Complex S0(double x){
-            return V(x)/(Complex.ImaginaryOne*1.0);
+            return V(x)/(Complex.ImaginaryOne*h);
         }
 
         static void zapiszPsi(Complex[] Psi, int k){
