@@ -94,9 +94,9 @@ namespace PDE_Int {
                     for(var k = 0; k < Nx; k++)
                     {
                         aa[k] = -S2/dx;
-                        bb[k] = 40.0 + 2*S2/dx - dx*S0(x(k));
+                        bb[k] = 2*dx/dt + 2*S2/dx - dx*S0(x(k));
                         cc[k] = -S2/dx;
-                        ff[k] = wf[k]*(40.0 - 2*S2/dx + dx*S0(x(k)));
+                        ff[k] = wf[k]*(2*dx/dt - 2*S2/dx + dx*S0(x(k)));
                         if(k<Nx-1)
                          ff[k] += wf[k+1]*S2/dx;
                         if(k>0)
